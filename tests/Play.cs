@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The game's state is static, so the tests take turns.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A fresh run of the example program for each test, driven by its own commands, with what it writes.
+/// </summary>
+public abstract class Play : IDisposable
+{
+    protected Scene scene;
+    protected string screen;
+    protected readonly StringWriter output = new StringWriter();
+    readonly TextWriter console = Console.Out;
+
+    protected Play()
+    {
+        Console.SetOut(output);
+        PlayerPrefs.DeleteAll();
+        UnityEngine.Random.InitState(1);
+        Restart();
+    }
+
+    // A new run of the program. The game's static fields outlive a scene, as in the engine, so they
+    // are set back to what a new process starts with.
+    protected void Restart()
+    {
+        foreach (FieldInfo field in typeof(Game_Controller).Assembly.GetTypes()
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            .Where(f => !f.IsLiteral && !f.IsInitOnly))
+            field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+        Game_Controller.canPlay = true;
+        Time.timeScale = 1f;
+        scene = new Scene();
+        screen = Program.Start(scene);
+    }
+
+    protected string Do(params string[] lines) => screen = string.Concat(lines.Select(line => Program.Command(scene, line)));
+
+    protected string Shown()
+    {
+        Game_Controller ui = scene.Controller;
+        return string.Join(" ", new[] { ui.MENU, ui.GAME, ui.GAMEOVER, ui.PAUSE }.Where(c => c.alpha > 0f).Select(c => c.gameObject.name));
+    }
+
+    public void Dispose() => Console.SetOut(console);
+}
