@@ -162,6 +162,7 @@ public class Player_Detection : MonoBehaviour
         if (collision.transform.tag == "Coin")
         {
             Game_Controller.COINS++;
+            Game_Controller.saveTrigger = true;
             collision.gameObject.SetActive(false);
         }
         if (collision.transform.tag == "Powerup")
