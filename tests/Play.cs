@@ -26,9 +26,9 @@ public abstract class Play : IDisposable
         Restart();
     }
 
-    // A new run of the program. The game's static fields outlive a scene, as in the engine, so they
-    // are set back to what a new process starts with.
-    protected void Restart()
+    // A new run of the program, with the scene's fields set as given before its first frame. The game's
+    // static fields outlive a scene, as in the engine, so they are set back to what a new process has.
+    protected void Restart(Action<Scene> setUp = null)
     {
         foreach (FieldInfo field in typeof(Game_Controller).Assembly.GetTypes()
             .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
@@ -37,10 +37,20 @@ public abstract class Play : IDisposable
         Game_Controller.canPlay = true;
         Time.timeScale = 1f;
         scene = new Scene();
+        setUp?.Invoke(scene);
         screen = Program.Start(scene);
     }
 
-    protected string Do(params string[] lines) => screen = string.Concat(lines.Select(line => Program.Command(scene, line)));
+    // Gives the commands one by one, and the screen after the last.
+    protected string Do(params string[] lines)
+    {
+        foreach (string line in lines)
+            screen = Program.Command(scene, line);
+        return screen;
+    }
+
+    // The line of the last screen that starts with these words.
+    protected string Line(string start) => screen.Split('\n').First(line => line.StartsWith(start));
 
     protected string Shown()
     {
