@@ -57,6 +57,7 @@ public class Scene
         Controller.iOSRateLink = "https://example.com/rate/ios";
         Controller.androidRateLink = "https://example.com/rate/android";
         Controller.facebookLink = "https://example.com/page";
+        Controller.leaderboardID = "BEST_SCORE";
 
         Fade fade = Add<Fade>("Fade");
         Fade = fade.imageToFade = fade.gameObject.AddComponent<CanvasGroup>();

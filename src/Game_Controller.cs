@@ -37,6 +37,9 @@ public class Game_Controller : MonoBehaviour
     public string androidRateLink;    
     public string facebookLink;
 
+    [Header(" Leaderboard ")]
+    public string leaderboardID;
+
     [Header(" Tutorial Management ")]
     bool launchTutorial;
 
@@ -242,9 +245,13 @@ public class Game_Controller : MonoBehaviour
     //=====================================================================================================
     // LEADERBOARD
     public void OpenLeaderboard(){
+        Social.ShowLeaderboardUI();
     }
 
     void SaveScoreToLeaderboard(){
+        Social.ReportScore(BESTSCORE, leaderboardID, success => {
+            Debug.Log(success ? " Score reported " : " Score not reported ");
+        });
     }
 
 }

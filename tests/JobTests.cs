@@ -230,4 +230,13 @@ public class JobTests : Play
         Do("RateGame", "OpenFacebookLink");
         Assert.Contains("open: " + scene.Controller.androidRateLink + "\n" + "open: " + scene.Controller.facebookLink, output.ToString().Replace("\r", ""));
     }
+
+    [Fact]
+    public void Job16_Leaderboard()
+    {
+        // A board of this test's own: the stand-in keeps what earlier tests' games reported.
+        scene.Controller.leaderboardID = nameof(Job16_Leaderboard);
+        Do("SetGame", "gate", "gate", "hit", "OpenLeaderboard");
+        Assert.Contains("leaderboard: Job16_Leaderboard 2", output.ToString());
+    }
 }
