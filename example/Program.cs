@@ -36,7 +36,6 @@ public static class Program
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         string name = words.Length > 0 ? words[0] : string.Empty;
-        MethodInfo click = typeof(Game_Controller).GetMethod(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly, Type.EmptyTypes);
         switch (name)
         {
             case "wait" when words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
@@ -59,6 +58,7 @@ public static class Program
                 Run(Frame);
                 break;
             default:
+                MethodInfo click = typeof(Game_Controller).GetMethod(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly, Type.EmptyTypes);
                 if (click == null)
                     return "unknown command: " + line + "\n";
                 click.Invoke(scene.Controller, null);

@@ -11,7 +11,7 @@ namespace Dreamteck.Splines
     {
         public double percent;
         public Vector3 position;
-        public Vector3 forward = new Vector3(0f, 0f, 1f);
+        public Vector3 forward;
     }
 
     public class SplineComputer : MonoBehaviour
