@@ -107,7 +107,7 @@ public class JobTests : Play
         // A new game waits for the explosion to end.
         Do("SetGame");
         Assert.Equal(GAMEOVER, Game_Controller.gameState);
-        Do("wait " + scene.Detection.ExplodePS.main.duration);
+        Wait(scene.Detection.ExplodePS.main.duration);
         Assert.Equal("player goRight 0 at (0.00, 0.00, 0.00) shown", Line("player"));
         Do("SetGame");
         Assert.Equal(GAME, Game_Controller.gameState);
@@ -120,7 +120,7 @@ public class JobTests : Play
         Do("SetGame", "powerup");
         Assert.EndsWith("shown | \"Free Ride !\" | shield", Line("player"));
         Assert.True(player.isTrigger);
-        Do("wait " + (scene.Detection.duration - 3f));
+        Wait(scene.Detection.duration - 3f);
         foreach (string countdown in new[] { "3", "2", "1", " GO " })
         {
             Assert.EndsWith("| \"" + countdown + "\" | shield", Line("player"));
@@ -134,7 +134,7 @@ public class JobTests : Play
     public void Job8_TunnelColours()
     {
         Color[] colors = scene.Road.GetComponent<Tunnel_Color>().LerpColors;
-        Do("wait " + (scene.Road.GetComponent<Tunnel_Color>().changeColorAfter + 3f));
+        Wait(scene.Road.GetComponent<Tunnel_Color>().changeColorAfter + 3f);
         Color road = scene.RoadMaterial.GetColor("_MKGlowColor");
         Assert.Contains(road, colors);
         Assert.Equal(road, scene.Player.GetComponent<MeshRenderer>().material.GetColor("_MKGlowColor"));
@@ -144,7 +144,8 @@ public class JobTests : Play
     [Fact]
     public void Job9_TunnelOpening()
     {
-        Do(new[] { "SetGame" }.Concat(Enumerable.Repeat("gate", scene.Road.GetComponent<Tunnel_Opening>().scoreToOpen)).ToArray());
+        Do("SetGame");
+        Do(Enumerable.Repeat("gate", scene.Road.GetComponent<Tunnel_Opening>().scoreToOpen).ToArray());
         Assert.Single(Regex.Matches(output.ToString(), "sound: OpeningSound"));
         Do("wait 5");
         Assert.InRange(scene.Road.integrity, 170f, 180f);
@@ -158,14 +159,15 @@ public class JobTests : Play
         Rotate_Object_Controller rotation = scene.Circles.GetComponent<Rotate_Object_Controller>();
         Do("wait 1");
         Assert.Equal(0f, scene.Spinner.localEulerAngles.z);
-        Do(new[] { "SetGame" }.Concat(Enumerable.Repeat("gate", rotation.scoreToEnableRotation + 1)).ToArray());
-        Do("wait " + rotation.durationON / 2f);
+        Do("SetGame");
+        Do(Enumerable.Repeat("gate", rotation.scoreToEnableRotation + 1).ToArray());
+        Wait(rotation.durationON / 2f);
         Assert.True(scene.Obstacles.maxRotationOffset.z > 90f);
         Assert.True(scene.Spinner.localEulerAngles.z > 0f);
         // Halfway through the off period that follows, the offset holds.
-        Do("wait " + (rotation.durationON / 2f + rotation.durationOFF / 2f));
+        Wait(rotation.durationON / 2f + rotation.durationOFF / 2f);
         float held = scene.Obstacles.maxRotationOffset.z;
-        Do("wait " + rotation.durationOFF / 4f);
+        Wait(rotation.durationOFF / 4f);
         Assert.Equal(held, scene.Obstacles.maxRotationOffset.z);
         Do("hit");
         float spinner = scene.Spinner.localEulerAngles.z;

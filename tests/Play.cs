@@ -49,6 +49,9 @@ public abstract class Play : IDisposable
         return screen;
     }
 
+    // The wait command for these seconds, written as the program reads numbers, whatever the culture.
+    protected string Wait(float seconds) => Do(FormattableString.Invariant($"wait {seconds}"));
+
     // The line of the last screen that starts with these words.
     protected string Line(string start) => screen.Split('\n').First(line => line.StartsWith(start));
 
