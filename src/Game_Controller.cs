@@ -234,8 +234,11 @@ public class Game_Controller : MonoBehaviour
 
 	public void RateGame()
 	{
-		// androidRateLink is opened on every platform; iOSRateLink is not read here.
+#if UNITY_IOS
+		Application.OpenURL (iOSRateLink);
+#else
 		Application.OpenURL (androidRateLink);
+#endif
 	}
 
     public void OpenFacebookLink(){

@@ -43,8 +43,8 @@ public class Manage_Children_Objects : MonoBehaviour
         {
             RandomDisable();
         }
-        // Numbering comes after disabling because, outside edit mode, it skips circles whose
-        // renderer is off.
+        // Numbering comes after disabling because, outside edit mode, it skips circles that are
+        // inactive or whose renderer is off.
         SetChildrenNumbers();
         SetChildrenRotation();
         PartiallyEnableChildren();
@@ -215,7 +215,7 @@ public class Manage_Children_Objects : MonoBehaviour
                 transform.GetChild(i).GetChild(0).GetChild(0).GetComponent<TextMesh>().text = string.Empty + number;
                 number++;
             }
-            else if (transform.GetChild(i).GetChild(0).GetComponent<MeshRenderer>().enabled)
+            else if (transform.GetChild(i).gameObject.activeSelf && transform.GetChild(i).GetChild(0).GetComponent<MeshRenderer>().enabled)
             {
                 transform.GetChild(i).GetChild(0).GetChild(0).GetComponent<TextMesh>().text = string.Empty + number;
                 number++;
@@ -232,7 +232,7 @@ public class Manage_Children_Objects : MonoBehaviour
                 transform.GetChild(i).GetChild(0).GetChild(0).GetComponent<TextMesh>().text = string.Empty + number;
                 number++;
             }
-            else if (transform.GetChild(i).GetChild(0).GetComponent<MeshRenderer>().enabled)
+            else if (transform.GetChild(i).gameObject.activeSelf && transform.GetChild(i).GetChild(0).GetComponent<MeshRenderer>().enabled)
             {
                 transform.GetChild(i).GetChild(0).GetChild(0).GetComponent<TextMesh>().text = string.Empty + number;
                 number++;

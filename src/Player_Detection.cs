@@ -167,8 +167,9 @@ public class Player_Detection : MonoBehaviour
         }
         if (collision.transform.tag == "Powerup")
         {
-            // A second powerup starts a second coroutine, and the first one to finish turns the
-            // shield off.
+            // A second powerup restarts the free ride, so the first one cannot turn the shield off
+            // early.
+            StopCoroutine("FreeRideCoroutine");
             StartCoroutine("FreeRideCoroutine");
             collision.gameObject.SetActive(false);
         }

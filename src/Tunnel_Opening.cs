@@ -26,11 +26,17 @@ public class Tunnel_Opening : MonoBehaviour
 
     void Update()
     {
-        // openTrigger makes it open only once per session; it is never cleared.
+        // openTrigger makes it open only once per game; a new game's score clears it.
         if (Game_Controller.SCORE >= scoreToOpen && !openTrigger)
         {
             StartCoroutine("OpenTube");
             openTrigger = true;
+        }
+        else if (Game_Controller.SCORE < scoreToOpen && openTrigger)
+        {
+            // An opening cut short by game over must not go on in the new game.
+            StopCoroutine("OpenTube");
+            openTrigger = false;
         }
         if (Game_Controller.gameState != Game_Controller.GameState.GAME)
         {

@@ -34,20 +34,24 @@ namespace UnityEngine
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
         public void StartCoroutine(string methodName) =>
-            StartCoroutine((IEnumerator)GetType().GetMethod(methodName, Engine.AnyMember).Invoke(this, null));
+            StartCoroutine((IEnumerator)GetType().GetMethod(methodName, Engine.AnyMember).Invoke(this, null), methodName);
 
         // As in the engine, the coroutine runs at once up to its first yield.
-        public void StartCoroutine(IEnumerator routine)
+        public void StartCoroutine(IEnumerator routine, string methodName = null)
         {
-            Coroutine coroutine = new Coroutine(routine);
+            Coroutine coroutine = new Coroutine(routine) { methodName = methodName };
             if (coroutine.Step())
                 coroutines.Add(coroutine);
         }
+
+        // Stops every coroutine of this script started under that method's name.
+        public void StopCoroutine(string methodName) => coroutines.RemoveAll(c => c.methodName == methodName);
     }
 
     public class Coroutine
     {
         readonly IEnumerator routine;
+        internal string methodName;
         int yieldedFrame;
         double resumeAt;
 

@@ -128,6 +128,15 @@ public class JobTests : Play
         }
         Assert.EndsWith("shown", Line("player"));
         Assert.False(player.isTrigger);
+        // A powerup taken during another's countdown gives a whole free ride: the first does not end it.
+        scene.Powerup.gameObject.SetActive(true);
+        Do("powerup");
+        Wait(scene.Detection.duration - 1f);
+        scene.Powerup.gameObject.SetActive(true);
+        Do("powerup");
+        Wait(2.5f);
+        Assert.EndsWith("| \"3\" | shield", Line("player"));
+        Assert.True(player.isTrigger);
     }
 
     [Fact]
@@ -144,13 +153,23 @@ public class JobTests : Play
     [Fact]
     public void Job9_TunnelOpening()
     {
+        string[] gates = Enumerable.Repeat("gate", scene.Road.GetComponent<Tunnel_Opening>().scoreToOpen).ToArray();
         Do("SetGame");
-        Do(Enumerable.Repeat("gate", scene.Road.GetComponent<Tunnel_Opening>().scoreToOpen).ToArray());
+        Do(gates);
         Assert.Single(Regex.Matches(output.ToString(), "sound: OpeningSound"));
         Do("wait 5");
         Assert.InRange(scene.Road.integrity, 170f, 180f);
         Do("SetPause");
         Assert.Equal(360f, scene.Road.integrity);
+        // Each new game opens it again at that score; an opening cut short by game over ends with its game.
+        Do("SetGameFromPause", "hit", "wait 2", "SetGame");
+        Do(gates);
+        Do("hit", "wait 2", "SetGame", "wait 5");
+        Assert.Equal(360f, scene.Road.integrity);
+        Do(gates);
+        Do("wait 5");
+        Assert.InRange(scene.Road.integrity, 170f, 180f);
+        Assert.Equal(3, Regex.Matches(output.ToString(), "sound: OpeningSound").Count);
     }
 
     [Fact]
