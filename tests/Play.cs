@@ -55,11 +55,8 @@ public abstract class Play : IDisposable
     // The line of the last screen that starts with these words.
     protected string Line(string start) => screen.Split('\n').First(line => line.StartsWith(start));
 
-    protected string Shown()
-    {
-        Game_Controller ui = scene.Controller;
-        return string.Join(" ", new[] { ui.MENU, ui.GAME, ui.GAMEOVER, ui.PAUSE }.Where(c => c.alpha > 0f).Select(c => c.gameObject.name));
-    }
+    // The canvases that the last screen shows.
+    protected string Shown() => Line("state").Split(" | ")[1].Substring("shown ".Length);
 
     public void Dispose() => Console.SetOut(console);
 }
