@@ -34,12 +34,13 @@ namespace UnityEngine
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
         public void StartCoroutine(string methodName) =>
-            StartCoroutine((IEnumerator)GetType().GetMethod(methodName, Engine.AnyMember).Invoke(this, null), methodName);
+            Begin(new Coroutine((IEnumerator)GetType().GetMethod(methodName, Engine.AnyMember).Invoke(this, null)) { methodName = methodName });
+
+        public void StartCoroutine(IEnumerator routine) => Begin(new Coroutine(routine));
 
         // As in the engine, the coroutine runs at once up to its first yield.
-        public void StartCoroutine(IEnumerator routine, string methodName = null)
+        void Begin(Coroutine coroutine)
         {
-            Coroutine coroutine = new Coroutine(routine) { methodName = methodName };
             if (coroutine.Step())
                 coroutines.Add(coroutine);
         }
