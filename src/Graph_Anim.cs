@@ -48,7 +48,7 @@ public class Graph_Anim : MonoBehaviour
         for(int i = 0; i < thisLineRenderer.Points.Length; i++){
             // Each point eases 10% per frame toward its sine. Frequences are degrees per frame, so
             // 4 gives a full cycle in 90 frames.
-            thisLineRenderer.Points[i].y = Mathf.Lerp(thisLineRenderer.Points[i].y, magnitudes[i] * Mathf.Sin((Mathf.PI/180f) * frequences[i] * (float)x), 0.1f);
+            thisLineRenderer.Points[i].y = Mathf.Lerp(thisLineRenderer.Points[i].y, magnitudes[i] * Mathf.Sin((Mathf.PI/180f) * frequences[i] * x), 0.1f);
             thisLineRenderer.SetVerticesDirty();
         }
 
