@@ -5,12 +5,12 @@ using Xunit;
 using static Game_Controller.GameState;
 
 /// <summary>
-/// One test a job of shared/jobs.md, through the example's commands as a player gives them.
+/// One test for each thing the game does, through the example's commands as a player gives them.
 /// </summary>
 public class JobTests : Play
 {
     [Fact]
-    public void Job1_MenusAndGameStates()
+    public void MenusAndGameStates()
     {
         Assert.Equal((MENU, "MENU"), (Game_Controller.gameState, Shown()));
         Assert.Contains("animating MENU |", screen);
@@ -38,7 +38,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job2_ScoreBestScoreAndCoinsAreSavedAndLoaded()
+    public void ScoreBestScoreAndCoinsAreSavedAndLoaded()
     {
         Do("SetGame", "gate", "gate", "coin");
         Assert.Contains("score 2 | best 2 | coins 1 | menu coins 1 | gameover 2 best 2 | pause 2", screen);
@@ -55,7 +55,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job3_BallRunsAlongTheRoad()
+    public void BallRunsAlongTheRoad()
     {
         Do("SetGame", "wait 0.5");
         Assert.Equal((0f, Vector3.zero), (scene.Ball.followSpeed, scene.Player.transform.localPosition));
@@ -72,7 +72,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job4_CameraZoomsWithSpeed()
+    public void CameraZoomsWithSpeed()
     {
         float initial = scene.Camera.fieldOfView;
         Do("SetGame", "wait 3");
@@ -82,7 +82,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job5_TapSwitchesSidesInGameOnly()
+    public void TapSwitchesSidesInGameOnly()
     {
         Do("tap");
         Assert.Equal(0, scene.PlayerAnimator.GetInteger("goRight"));
@@ -96,7 +96,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job6_CrashEndsTheGameAndExplodes()
+    public void CrashEndsTheGameAndExplodes()
     {
         Do("hit");
         Assert.Equal(MENU, Game_Controller.gameState);
@@ -114,7 +114,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job7_FreeRidePowerup()
+    public void FreeRidePowerup()
     {
         Collider player = scene.Player.GetComponent<SphereCollider>();
         Do("SetGame", "powerup");
@@ -140,7 +140,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job8_TunnelColours()
+    public void TunnelColours()
     {
         Color[] colors = scene.Road.GetComponent<Tunnel_Color>().LerpColors;
         Wait(scene.Road.GetComponent<Tunnel_Color>().changeColorAfter + 3f);
@@ -151,7 +151,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job9_TunnelOpening()
+    public void TunnelOpening()
     {
         string[] gates = Enumerable.Repeat("gate", scene.Road.GetComponent<Tunnel_Opening>().scoreToOpen).ToArray();
         Do("SetGame");
@@ -173,7 +173,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job10_RotatingObstacles()
+    public void RotatingObstacles()
     {
         Rotate_Object_Controller rotation = scene.Circles.GetComponent<Rotate_Object_Controller>();
         Do("wait 1");
@@ -195,7 +195,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job11_CirclesAlongTheRoad()
+    public void CirclesAlongTheRoad()
     {
         string Numbers() => Regex.Replace(Line("circles"), ":[+-]90", "");
         Assert.Equal("circles 1 2 3 - 4 5 6 7 8 9", Numbers());
@@ -217,7 +217,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job12_CoinsComeBackOnANewGame()
+    public void CoinsComeBackOnANewGame()
     {
         Do("SetGame", "coin", "coin");
         Assert.StartsWith("coins - - ", Line("coins"));
@@ -226,7 +226,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job13_MenuDecorations()
+    public void MenuDecorations()
     {
         Color[] colors = scene.Dots.GetComponent<Color_Circles_Manager>().Colors;
         Assert.All(Enumerable.Range(0, scene.Dots.childCount), i => Assert.Contains(scene.Dots.GetChild(i).GetComponent<SpriteRenderer>().color, colors));
@@ -237,7 +237,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job14_AmbientSoundsFade()
+    public void AmbientSoundsFade()
     {
         Do("SetGame", "wait 1");
         Assert.True(scene.Ambient.Binary.volume < 0.5f && scene.Ambient.Heartbeat.volume < 0.5f);
@@ -246,18 +246,18 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job15_Links()
+    public void Links()
     {
         Do("RateGame", "OpenFacebookLink");
         Assert.Contains("open: " + scene.Controller.androidRateLink + "\n" + "open: " + scene.Controller.facebookLink, output.ToString().Replace("\r", ""));
     }
 
     [Fact]
-    public void Job16_Leaderboard()
+    public void Leaderboard()
     {
         // A board of this test's own: the stand-in keeps what earlier tests' games reported.
-        scene.Controller.leaderboardID = nameof(Job16_Leaderboard);
+        scene.Controller.leaderboardID = nameof(Leaderboard);
         Do("SetGame", "gate", "gate", "hit", "OpenLeaderboard");
-        Assert.Contains("leaderboard: Job16_Leaderboard 2", output.ToString());
+        Assert.Contains("leaderboard: Leaderboard 2", output.ToString());
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules that the jobs rest on. SetGame's wait for the explosion is in Job6's test.
+/// The rules that the jobs rest on. SetGame's wait for the explosion is in CrashEndsTheGameAndExplodes.
 /// </summary>
 public class RuleTests : Play
 {
